@@ -1,0 +1,7 @@
+namespace ZALRIREN.Framework.WebBrowser
+{
+	public interface IWebBrowserProvider
+	{
+		IWebBrowser ProvideWebBrowser();
+	}
+}

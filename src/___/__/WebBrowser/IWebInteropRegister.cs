@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace ZALRIREN.Framework.WebBrowser
+{
+	public interface IWebInteropRegister
+	{
+		void Register(IWebInterop webInterop);
+
+		IEnumerable<IWebInterop> GetAll();
+	}
+}
