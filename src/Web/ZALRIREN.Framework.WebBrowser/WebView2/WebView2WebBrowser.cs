@@ -46,6 +46,12 @@ namespace ZALRIREN.Framework.WebBrowser
 
         private async Task CreateUserEnvironment(IContext context)
         {
+            // 在初始化开始前指定本程序在本地应用数据下的用户数据目录，而不是默认的程序所在目录
+            _webView2.CreationProperties = new CoreWebView2CreationProperties
+            {
+                UserDataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                    System.Diagnostics.Process.GetCurrentProcess().ProcessName, "WebView2")
+            };
         }
 
         void IWebBrowser.Show()

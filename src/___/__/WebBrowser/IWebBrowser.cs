@@ -1,4 +1,4 @@
-using Hundsun.Framework.Api;
+using Alnonex.Framework.Api;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
