@@ -1,7 +1,6 @@
 // 替身（stand-in）：Alnonex.Framework 宿主框架的插件基类。宿主程序取不到，不重写；
 // 这里只有插件使用的成员，以及宿主打开插件、取得视图、得知插件关闭的一条公开途径。
 using System;
-using System.Collections.Generic;
 using System.Windows.Controls;
 
 namespace Alnonex.Framework.PluginBase
@@ -63,7 +62,5 @@ namespace Alnonex.Framework.PluginBase
     public class MenuItem
     {
         public string Name { get; set; }
-
-        public List<MenuItem> Children { get; set; } = new List<MenuItem>();
     }
 }
