@@ -31,7 +31,7 @@ namespace ZALRIREN.Framework.WebBrowser
             };
         }
 
-        private async void Btn1_OnClick(object sender, RoutedEventArgs e)
+        private async void ScriptButton_OnClick(object sender, RoutedEventArgs e)
         {
             ZalrirenButton btn = sender as ZalrirenButton;
             string script = btn?.Tag?.ToString();
@@ -39,7 +39,7 @@ namespace ZALRIREN.Framework.WebBrowser
                 Buttons.OK, Images.Information);
         }
 
-        private async void Btn2_OnClick(object sender, RoutedEventArgs e)
+        private async void ScriptFileButton_OnClick(object sender, RoutedEventArgs e)
         {
             string path = (sender as ZalrirenButton)?.Tag?.ToString();
             string script = GetContentOfResourceFile(path ?? "");
@@ -62,7 +62,7 @@ namespace ZALRIREN.Framework.WebBrowser
             }
         }
 
-        private void Btn3_OnClick(object sender, RoutedEventArgs e)
+        private void PostMessageButton_OnClick(object sender, RoutedEventArgs e)
         {
             var content = (sender as ZalrirenButton)?.Tag?.ToString();
             Browser.PostWebMessageAsString(content);
