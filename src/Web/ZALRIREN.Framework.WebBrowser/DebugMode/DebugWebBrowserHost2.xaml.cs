@@ -23,7 +23,7 @@ namespace ZALRIREN.Framework.WebBrowser
 
             Browser.InitializationCompleted += (sender, args) =>
             {
-                Browser.AddScriptToExecuteOnDocumentCreatedAsync($"window.chrome.webview.postMessage(window.document.URL);");
+                Browser.AddScriptToExecuteOnDocumentCreatedAsync("window.chrome.webview.postMessage(window.document.URL);");
                 Browser.AddScriptToExecuteOnDocumentCreatedAsync(
                     "window.chrome.webview.addEventListener('message', event => alert(event.data));");
 
@@ -33,8 +33,7 @@ namespace ZALRIREN.Framework.WebBrowser
 
         private async void ScriptButton_OnClick(object sender, RoutedEventArgs e)
         {
-            ZalrirenButton btn = sender as ZalrirenButton;
-            string script = btn?.Tag?.ToString();
+            string script = (sender as ZalrirenButton)?.Tag?.ToString();
             ZalrirenMessageBox.Show(await Browser.ExecuteScriptAsync(script), $"脚本 \"{script}\" 返回消息",
                 Buttons.OK, Images.Information);
         }
